@@ -1,0 +1,44 @@
+using System.Collections;
+using System.Collections.Generic;
+
+internal class OrderedDictionaryEnumerator : IEnumerator, IDictionaryEnumerator {
+	private IEnumerator<KeyValuePair<string, JsonData>> list_enumerator;
+	
+	
+	/// <summary>
+	/// Enumerating yields DictionaryEntry values built from the wrapped key/value pairs.
+	/// </summary>
+	public object Current {
+		get { return Entry; }
+	}
+	
+	public DictionaryEntry Entry {
+		get {
+			// Valid only after MoveNext returns true, as with the wrapped enumerator.
+			KeyValuePair<string, JsonData> curr = list_enumerator.Current;
+			return new DictionaryEntry (curr.Key, curr.Value);
+		}
+	}
+	
+	public object Key {
+		get { return list_enumerator.Current.Key; }
+	}
+
+	public object Value {
+		get { return list_enumerator.Current.Value; }
+	}
+	
+	
+	public OrderedDictionaryEnumerator (IEnumerator<KeyValuePair<string, JsonData>> enumerator) {
+		list_enumerator = enumerator;
+	}
+	
+	
+	public bool MoveNext () {
+		return list_enumerator.MoveNext ();
+	}
+	
+	public void Reset () {
+		list_enumerator.Reset ();
+	}
+}
