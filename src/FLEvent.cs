@@ -1,0 +1,5 @@
+public class FLEvent : FLEventBase {
+    public FLEvent(string type) {
+        this.type = type;
+    }
+}
