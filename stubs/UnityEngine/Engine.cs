@@ -169,10 +169,7 @@ namespace UnityEngine {
                 if (Call(b, "Start") is IEnumerator routine)
                     RunCoroutine(b, "Start", routine);
             }
-            foreach (MonoBehaviour b in Scripts().Where(b => b.started)) {
-                if (On(b))
-                    Call(b, "Update");
-            }
+            CallStarted("Update");
             foreach (Coroutine c in _coroutines.ToArray()) {
                 if (_coroutines.Contains(c) && c.owner.gameObject.live && c.frame < _frame && Time.now >= c.until - 1e-6)
                     Resume(c);
@@ -181,10 +178,7 @@ namespace UnityEngine {
                 if (a.enabled)
                     a.Tick(Time.deltaTime);
             }
-            foreach (MonoBehaviour b in Scripts().Where(b => b.started)) {
-                if (On(b))
-                    Call(b, "OnGUI");
-            }
+            CallStarted("OnGUI");
             if (pendingLevel >= 0) {
                 int level = pendingLevel;
                 pendingLevel = -1;
@@ -215,6 +209,13 @@ namespace UnityEngine {
 
         static MonoBehaviour[] Scripts() => objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray();
         static bool On(MonoBehaviour b) => !b.destroyed && b.enabled && b.gameObject.live;
+
+        static void CallStarted(string method) {
+            foreach (MonoBehaviour b in Scripts()) {
+                if (b.started && On(b))
+                    Call(b, method);
+            }
+        }
 
         /// <summary>Calls the component's method of that name, if it has one, with the value where it takes one.</summary>
         internal static object Call(Component c, string name, object value = null) {
