@@ -112,7 +112,8 @@ public static class Levels {
         result.win = Make("win");
         result.lose = Make("lose");
 
-        // After a win the next knight is rerolled tougher than this one.
+        // After a win the next knight is rerolled with more life, defense and power, a little slower;
+        // every stat stays at two digits on the stats display.
         GameMain main = Make("GameMain").AddComponent<GameMain>();
         main.enemy = enemy;
         main.shield = shield;
@@ -121,7 +122,7 @@ public static class Levels {
         main.lifeRange = new Vector2(12, 20);
         main.defenseRange = new Vector2(0.55f, 0.8f);
         main.attackRange = new Vector2(0.35f, 0.6f);
-        main.speedRange = new Vector2(1.1f, 1.6f);
+        main.speedRange = new Vector2(0.7f, 0.95f);
     }
 
     static GameObject Make(string name, float x = 0, float y = 0, float z = 0, Transform parent = null) {
