@@ -39,9 +39,7 @@ public abstract class SceneTest {
     protected static bool Shown(string name) => Host.Find(name).active;
 
     protected static void Click(float x, float y, int button = 0) {
-        Host.MoveMouse(x, y);
-        Host.SetButton(button, true);
-        Host.Frame();
+        Hold(x, y, button);
         Host.SetButton(button, false);
         Host.Frame();
     }
