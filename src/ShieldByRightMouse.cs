@@ -53,7 +53,7 @@ public class ShieldByRightMouse : MonoBehaviour {
             mouseNormalPos.y -= 0.5f;
             Vector3 mouseNormalPos2 = defenseCenter + mouseNormalPos * defenseRange;
 
-            transform.position = Vector3.Lerp(transform.position, mouseNormalPos2, followFactor);
+            transform.localPosition = Vector3.Lerp(transform.localPosition, mouseNormalPos2, followFactor);
             // Faces away from a point five units behind defenseCenter, tilting the shield toward
             // the cursor.
             transform.rotation = Quaternion.LookRotation(mouseNormalPos2 - (defenseCenter - Vector3.back * 5));

@@ -40,6 +40,11 @@ public class SwingByTouchDown : MonoBehaviour {
 
     bool _doingPiercing;
 
+    // attackRangeCenter is in the parent's space, as the gizmo draws it.
+    Vector3 AttackRangeCenterWorld {
+        get { return transform.parent ? transform.parent.TransformPoint(attackRangeCenter) : attackRangeCenter; }
+    }
+
     void Start() {
         _swordIdlePos = transform.localPosition;
         _swordIdleEulerRot = transform.localEulerAngles;
@@ -101,10 +106,8 @@ public class SwingByTouchDown : MonoBehaviour {
                 if (victim != null) {
                     enemy.ApplyDamage(1, victim);
                 }
-                // Updated only here, so motion during the thrust window keeps building from the
-                // press point.
-                _mousePosLastFrame = Input.mousePosition;
             }
+            _mousePosLastFrame = Input.mousePosition;
         }
 
         if (Input.GetMouseButton(0) || _doingPiercing) {
@@ -123,7 +126,7 @@ public class SwingByTouchDown : MonoBehaviour {
                 // is undefined.
                 if (curPos != _oldPos) {
                     Vector3 curUp = curPos - _oldPos;
-                    _targetRot = Quaternion.LookRotation(curPos - attackRangeCenter, curUp);
+                    _targetRot = Quaternion.LookRotation(curPos - AttackRangeCenterWorld, curUp);
                     _oldPos = curPos;
                 }
             }
@@ -143,7 +146,7 @@ public class SwingByTouchDown : MonoBehaviour {
 
         _doingPiercing = true;
         // The thrust points from attackRangeCenter toward the target before the 0.1 s move starts.
-        transform.rotation = Quaternion.LookRotation(pt - attackRangeCenter);
+        transform.rotation = Quaternion.LookRotation(pt - AttackRangeCenterWorld);
         iTween.MoveTo(gameObject, iTween.Hash(
             "position", pt,
             "time", 0.1f,

@@ -123,6 +123,16 @@ public class JobTests : SceneTest {
         Assert.True(Animator.Paralyzed);
         Assert.NotNull(Host.Find("vfx block(Clone)"));
         Assert.Equal(3, heard.Count);
+
+        // Under a parent away from the origin it follows the cursor around defenseCenter in the
+        // parent's space: 3/8 of the screen above the middle, times defenseRange 0.6.
+        Host.SetButton(1, false);
+        Host.Run(1.1f);
+        shield.parent = new GameObject("Arm").transform;
+        shield.parent.localPosition = new Vector3(0.5f, 0, 0);
+        Hold(240, 700);
+        Host.Run(0.5f);
+        Assert.Equal(new Vector3(0, 0.225f, 1), shield.localPosition);
     }
 
     [Fact]
@@ -152,6 +162,25 @@ public class JobTests : SceneTest {
         Host.SetButton(0, false);
         Host.Run(1);
         Assert.Equal(rest, sword.position);
+
+        // A few pixels of drift held for some frames is still a short click.
+        printed = Printed(() => {
+            Hold(240, 400, 0);
+            Host.MoveMouse(243, 400);
+            Host.Run(0.1f);
+            Host.SetButton(0, false);
+            Host.Frame();
+        });
+        Assert.Contains("sound: piercing", printed);
+        Host.Run(1);
+
+        // Under a parent away from the origin the blade points from attackRangeCenter in the
+        // parent's space toward the thrust's end, 3 ahead of the camera.
+        sword.parent = new GameObject("Arm").transform;
+        sword.parent.localPosition = new Vector3(-3, 0, 0);
+        Click(240, 400);
+        Vector3 toward = new Vector3(0, 0, 3) - sword.parent.TransformPoint(Get<SwingByTouchDown>("Sword").attackRangeCenter);
+        Assert.True(Vector3.Distance(sword.rotation * new Vector3(0, 0, 1), toward * (1 / toward.magnitude)) < 0.3f);
     }
 
     [Fact]
