@@ -87,9 +87,6 @@ public class SwingByTouchDown : MonoBehaviour {
             // slashes.
             if (_touchMoveDistance.magnitude > piercingMaxTouchMove ||
                 Time.time - _touchDownTime > piercingMaxTouchTime) {
-                // Computed but never used.
-                float mouseMovedAbs = Mathf.Abs(mouseMoved.x) + Mathf.Abs(mouseMoved.y);
-
                 LeaveDefensePose();
 
                 _attackMousePos = mousePos;
@@ -169,9 +166,9 @@ public class SwingByTouchDown : MonoBehaviour {
 
     Transform HitTest(bool slash) {
         // Casts from the camera through the sword's screen position, not along the blade.
-        Ray mouse = Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(transform.position));
+        Ray ray = Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(transform.position));
         RaycastHit hit;
-        if (Physics.Raycast(mouse, out hit, 10f, hitTestMask)) {
+        if (Physics.Raycast(ray, out hit, 10f, hitTestMask)) {
             Debug.Log("hit:" + hit.transform.gameObject.name);
             AttackAim attackAim = hit.transform.GetComponent<AttackAim>();
             if (attackAim != null) {
