@@ -65,15 +65,15 @@ public class AttackAim : MonoBehaviour {
 
         float dist = Vector3.Distance(transform.position, Camera.main.transform.position);
         // True when no masked collider lies between camera and marker, so the marker is visible.
-        bool rayCast = !Physics.Raycast(ray, out hit, dist, mask.value);
+        bool visible = !Physics.Raycast(ray, out hit, dist, mask.value);
 
         if (_coolingDown) {
-            rayCast = false;
+            visible = false;
         }
 
-        GetComponent<Renderer>().enabled = rayCast;
-        GetComponent<Collider>().enabled = rayCast;
-        if (rayCast) {
+        GetComponent<Renderer>().enabled = visible;
+        GetComponent<Collider>().enabled = visible;
+        if (visible) {
             // Compares only the world z offset from the camera, not the full distance.
             InSlashRange = dir.z <= slashRange;
             Color c = GetComponent<Renderer>().material.color;
