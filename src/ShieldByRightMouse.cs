@@ -51,12 +51,12 @@ public class ShieldByRightMouse : MonoBehaviour {
             // Centers the viewport point, so each axis runs from -0.5 to 0.5 around defenseCenter.
             mouseNormalPos.x -= 0.5f;
             mouseNormalPos.y -= 0.5f;
-            Vector3 mouseNormalPos2 = defenseCenter + mouseNormalPos * defenseRange;
+            Vector3 targetPos = defenseCenter + mouseNormalPos * defenseRange;
 
-            transform.localPosition = Vector3.Lerp(transform.localPosition, mouseNormalPos2, followFactor);
+            transform.localPosition = Vector3.Lerp(transform.localPosition, targetPos, followFactor);
             // Faces away from a point five units behind defenseCenter, tilting the shield toward
             // the cursor.
-            transform.rotation = Quaternion.LookRotation(mouseNormalPos2 - (defenseCenter - Vector3.back * 5));
+            transform.rotation = Quaternion.LookRotation(targetPos - (defenseCenter - Vector3.back * 5));
 
             // The -90 yaw offset must come after the LookRotation, which would overwrite it.
             transform.localEulerAngles += new Vector3(0, -90, 0); //修正盾牌图标方向
