@@ -10,7 +10,7 @@ public class PlayerController : MonoBehaviour
 	void Start ()
 	{
 		// Assumes a CharacterAnimationController on the same object; otherwise Attack throws.
-		_animationController = (CharacterAnimationController)GetComponent(typeof(CharacterAnimationController));
+		_animationController = GetComponent<CharacterAnimationController>();
 	}
 	
 	/// <summary>

@@ -32,7 +32,6 @@ namespace UnityEngine {
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.components.FirstOrDefault(type.IsInstanceOfType);
 
         /// <summary>Its own and those of every object below it.</summary>
         public T[] GetComponentsInChildren<T>() =>
