@@ -12,9 +12,9 @@ public class CameraVFXController : EasyMessengerMonoBehavior {
         // Captured once at start so every flash fades back to the scene's own ambient light.
         _defaultAmbientLight = RenderSettings.ambientLight;
 
-        AddListener("player be hit", new Callback(OnPlayerBeHit));
-        AddListener("shield be hit", new Callback(OnShieldBeHit));
-        AddListener("stuned", new Callback(OnStuned));
+        AddListener(Player.MSG_PLAYER_BE_HIT, new Callback(OnPlayerBeHit));
+        AddListener(ShieldByRightMouse.SHIELD_BE_HIT, new Callback(OnShieldBeHit));
+        AddListener(ShieldByRightMouse.STUNED_BY_POWER_ATTACK, new Callback(OnStuned));
     }
 
     void OnPlayerBeHit(object data) {

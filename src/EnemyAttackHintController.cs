@@ -31,10 +31,10 @@ public class EnemyAttackHintController : MonoBehaviour {
     public CharacterAnimationController animator;
 
     void Start() {
-        animator.AddEventListener("attack high", OnAttackHigh);
-        animator.AddEventListener("attack mid", OnAttackMid);
-        animator.AddEventListener("attack low", OnAttackLow);
-        animator.AddEventListener("hit", OnHit);
+        animator.AddEventListener(CharacterAnimationController.ATTACK_HIGH, OnAttackHigh);
+        animator.AddEventListener(CharacterAnimationController.ATTACK_MID, OnAttackMid);
+        animator.AddEventListener(CharacterAnimationController.ATTACK_LOW, OnAttackLow);
+        animator.AddEventListener(CharacterAnimationController.HIT, OnHit);
 
         // The true argument is passed to all three so every hint starts hidden before the first
         // attack.

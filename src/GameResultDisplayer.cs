@@ -9,8 +9,8 @@ public class GameResultDisplayer : EasyMessengerMonoBehavior {
     public GameObject win, lose;
 
     void Start() {
-        AddListener("player die", new Callback(OnPlayerDie));
-        AddListener("msg enemy die", new Callback(OnEnemyDie));
+        AddListener(Player.MSG_PLAYER_DIE, new Callback(OnPlayerDie));
+        AddListener(Enemy.MSG_ENEMY_DIE, new Callback(OnEnemyDie));
 
         lose.active = win.active = false;
     }

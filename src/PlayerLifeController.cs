@@ -5,7 +5,7 @@ public class PlayerLifeController : EasyMessengerMonoBehavior {
     public Player player;
 
     void Start() {
-        AddListener("player be hit", new Callback(OnPlayerBeHit));
+        AddListener(Player.MSG_PLAYER_BE_HIT, new Callback(OnPlayerBeHit));
     }
 
     /// <summary>
