@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules and branches the jobs rest on.</summary>
+/// <summary>The rules and branches the game rests on.</summary>
 public class RuleTests : SceneTest {
     [Fact]
     public void AStrikeIsBlockedOnlyWithTheShieldHeldInTheThirdOfItsHeight() {

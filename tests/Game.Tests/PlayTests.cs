@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test for each job of the game, in the order of JOBS.md.</summary>
-public class JobTests : SceneTest {
+/// <summary>One test for each thing the game does, through its own scenes.</summary>
+public class PlayTests : SceneTest {
     [Fact]
     public void FightStartsTheKnightAtOnceAndSwordShieldAndAiAfterThreeSeconds() {
         Load();
